@@ -135,7 +135,7 @@ public class AudioManager : MonoBehaviour
         item.StopCoroutine("VolumeFader");
         item.Volume = volume;
     }
-	public void PlayOneShotAudio(string audioName, Vector3 position, float volume = 1, bool autoDispose = false, float pitch = 1f)
+	public void PlayOneShotAudio(string audioName, Vector3 position = default(Vector3), float volume = 1, bool autoDispose = false, float pitch = 1f)
 	{
 		if(!CheckInitialization()){return;}
 		int audioIndex = GetAudioIndexByName(audioName);

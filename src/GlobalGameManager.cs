@@ -360,12 +360,12 @@ public class GlobalGameManager : MonoBehaviour
     /// </summary>
     public void LowerMusicVolume()
     {
-        music.FadeVolume(Names.MAIN_AUDIO_TRACK, GlobalGameData.LOW_MUSIC_VOLUME, 0.05f, false);
+        music.FadeVolume(Names.MAIN_TRACK, GlobalGameData.LOW_MUSIC_VOLUME, 0.05f, false);
     }
 
     public void NormalizeMusicVolume()
     {
-        music.FadeVolume(Names.MAIN_AUDIO_TRACK, GlobalGameData.MUSIC_VOLUME, 0.05f, false);
+        music.FadeVolume(Names.MAIN_TRACK, GlobalGameData.MUSIC_VOLUME, 0.05f, false);
     }
 
     #endregion

@@ -73,7 +73,7 @@ public class InterfaceStateMachine : MonoBehaviour
                 {
                     case Names.HOME_SCENE:
                     case Names.STRUCTURE_SCENE:
-                    case Names.SPLASH_SCENE:
+                    case Names.CRYSTAL_FANTASY_SPLASH_SCENE:
                         ShowConfirmationState("Tem certeza?", "Você quer mesmo fechar o aplicativo?", Application.Quit);
                         break;
                     default:
@@ -155,7 +155,7 @@ public class InterfaceStateMachine : MonoBehaviour
 
     public void ShowConfirmationState(string title, string description, System.Action onConfirm, System.Action onBack = null)
     {
-        ConfirmationState state = AddState(Names.CONFIRMATION_STATE) as ConfirmationState;
+        ConfirmationState state = AddState(StructureNames.CONFIRMATION_STATE) as ConfirmationState;
         if (state)
         {
             state.Show(title.ToUpper(), description, onConfirm, onBack);

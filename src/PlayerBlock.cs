@@ -264,9 +264,9 @@ public class PlayerBlock : MonoBehaviour {
 			});
 		}
 
-		// The GAME_MODES value is used as the number of wins that ends the game, e.g. 3 wins in
-		// THREE_MATCHES.
-		bool gameOver = _playerVictories == (int)GlobalGameManager.Instance.GameMode;
+		// The mode's number of wins ends the game: GAME_MODES 1, 2 and 3 take 1, 3 and 5 wins, e.g.
+		// 3 wins in THREE_MATCHES.
+		bool gameOver = _playerVictories == (int)GlobalGameManager.Instance.GameMode * 2 - 1;
 		float currentTime = Time.realtimeSinceStartup - _startTime;
 
 		if (gameOver) {

@@ -25,6 +25,7 @@ public class Preloader : MonoBehaviour
 
     public void TransitionIn()
     {
+        _widget.alpha = 1;
     }
 
     public void UpdateProgress(float progress)

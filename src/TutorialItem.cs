@@ -43,6 +43,7 @@ public class TutorialItem : MonoBehaviour
 
     void OnPlayButtonClick()
     {
+        OnClick();
     }
 
     public UIScrollView scrollView
