@@ -61,7 +61,7 @@ public partial class PortalManager
 		_portalIsActive = false;
 
 		TintMasks(defaultPortalColor);
-		portalShutterParticleSystem.Play();
+		portalShutterParticleSystem.Stop();
 		_activePortalParticleSystem.Stop();
 		AnimateShutter(_minApperture, OnCloseComplete);
 		TapAnimation();

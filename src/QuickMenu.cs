@@ -105,6 +105,7 @@ public class QuickMenu : MonoBehaviour
     public void Close()
     {
         CancelInvoke("Close");
+        _isOpened = false;
         
         // Only the home tween, which has the longest delay, finishes last, so it alone hides all
         // three buttons when done.

@@ -14,6 +14,27 @@ public static class Game
 {
 	public const string TO_HOME = "wait 8";
 
+	/// <summary>
+	/// From the start to the portal scene, through the game mode's button and the roulette.
+	/// </summary>
+	public static object[] ToPortal(string modeButton, params object[] then)
+	{
+		object[] path = { TO_HOME, "click newGameButton", "wait 1.5", "click " + modeButton, "wait 1.5", "click roulette", "wait 11", "click playButton", "wait 1.5" };
+		object[] all = new object[path.Length + then.Length];
+		path.CopyTo(all, 0);
+		then.CopyTo(all, path.Length);
+		return all;
+	}
+
+	/// <summary>
+	/// The three crystals of a player, then the winner's confirmation.
+	/// </summary>
+	public static object[] WinMatch(int player)
+	{
+		string block = "player" + player + "Block/";
+		return new object[] { "click " + block + "yellowCrystalToggle", "click " + block + "blueCrystalToggle", "click " + block + "redCrystalToggle", "wait 1", "click confirmButton", "wait 2" };
+	}
+
 	public static string NewPrefs()
 	{
 		return Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N") + ".prefs");
@@ -49,6 +70,15 @@ public static class Game
 			}
 			return _commands.Count > 0 ? (string)_commands.Dequeue() : null;
 		}
+	}
+
+	/// <summary>
+	/// The text from the first start to the first end after it.
+	/// </summary>
+	public static string Between(string output, string start, string end)
+	{
+		int from = output.IndexOf(start, StringComparison.Ordinal);
+		return output.Substring(from, output.IndexOf(end, from, StringComparison.Ordinal) - from);
 	}
 
 	/// <summary>

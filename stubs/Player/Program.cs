@@ -124,7 +124,9 @@ public static class Program
 	{
 		InterfaceStateMachine states = InterfaceStateMachine.Instance;
 		Engine.Print("scene " + Application.loadedLevelName + "; overlays: "
-			+ (states != null && states.HasActiveState ? string.Join(", ", states.Prefabs) : "none"));
+			+ (states != null && states.HasActiveState ? string.Join(", ", states.Prefabs) : "none") + "; playing: "
+			+ string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip != null)
+				.Select(s => Format("{0} {1:0.00}{2}", s.clip.name, s.volume, s.mute ? " muted" : ""))));
 		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
 		{
 			PrintObject(root, root.name);
@@ -217,6 +219,10 @@ public static class Program
 			{
 				shows.Add(Format("alpha {0:0.00}", alpha));
 			}
+			if (widget != null && (widget.color.r < 0.995f || widget.color.g < 0.995f || widget.color.b < 0.995f))
+			{
+				shows.Add(Format("color {0:0.00},{1:0.00},{2:0.00}", widget.color.r, widget.color.g, widget.color.b));
+			}
 			if (widget != null && (widget.leftAnchor.absolute != 0 || widget.rightAnchor.absolute != 0))
 			{
 				shows.Add(Format("anchors {0}{1:+0;-0}..{2}{3:+0;-0}", widget.leftAnchor.relative, widget.leftAnchor.absolute, widget.rightAnchor.relative, widget.rightAnchor.absolute));
@@ -225,9 +231,10 @@ public static class Program
 			{
 				shows.Add(Format("scale {0:0.00}", go.transform.localScale.x));
 			}
-			if (Math.Abs(go.transform.localEulerAngles.z) > 0.5f)
+			float turned = (go.transform.localEulerAngles.z % 360 + 360) % 360;
+			if (turned > 0.5f && turned < 359.5f)
 			{
-				shows.Add(Format("turned {0:0}", go.transform.localEulerAngles.z));
+				shows.Add(Format("turned {0:0}", turned));
 			}
 		}
 		return shows;

@@ -92,11 +92,6 @@ public static class Scenes
 		splash.AddComponent<CrystalFantasySplashScene>();
 		splash.AddComponent<SplashManager>().nextSceneName = Names.STRUCTURE_SCENE;
 		Sprite(splash, "logo");
-
-		GameObject background = Go("background");
-		background.AddComponent<MeshFilter>();
-		background.AddComponent<MeshSurface>();
-		background.AddComponent<MeshDistortion>();
 	}
 
 	private static void Home()
@@ -107,6 +102,11 @@ public static class Scenes
 		scene.vitualAlbumButton = Button(scene.gameObject, "vitualAlbumButton");
 		scene.tutorialButton = Button(scene.gameObject, "tutorialButton");
 		scene.buyOnlineButton = Button(scene.gameObject, "buyOnlineButton");
+
+		GameObject background = Go("background");
+		background.AddComponent<MeshFilter>();
+		background.AddComponent<MeshSurface>();
+		background.AddComponent<MeshDistortion>();
 
 		QuickMenu menu = Sprite(null, "quickMenu").gameObject.AddComponent<QuickMenu>();
 		menu.gameObject.AddComponent<BoxCollider2D>();

@@ -125,11 +125,7 @@ namespace UnityEngine
 			}
 			ForEachRunning(behaviours, "LateUpdate");
 			RunCoroutines(true);
-			foreach (Object obj in _pendingDestroy.ToArray())
-			{
-				DestroyNow(obj);
-			}
-			_pendingDestroy.Clear();
+			FlushDestroys();
 			if (_loading != null && !_loading.isDone)
 			{
 				_loading.progress = Math.Min(0.9f, _loading.progress + 0.05f);
@@ -149,6 +145,15 @@ namespace UnityEngine
 			{
 				Quit();
 			}
+		}
+
+		private static void FlushDestroys()
+		{
+			foreach (Object obj in _pendingDestroy.ToArray())
+			{
+				DestroyNow(obj);
+			}
+			_pendingDestroy.Clear();
 		}
 
 		private static void ForEachRunning(MonoBehaviour[] behaviours, string message)
@@ -232,6 +237,8 @@ namespace UnityEngine
 			Application.loadedLevelName = sceneName;
 			Print("scene " + sceneName);
 			Build(_scenes[sceneName]);
+			// What the scene destroyed in Awake goes before it starts.
+			FlushDestroys();
 			if (_loading != null)
 			{
 				_loading.progress = 1;
