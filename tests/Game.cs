@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -70,6 +72,22 @@ public static class Game
 			}
 			return _commands.Count > 0 ? (string)_commands.Dequeue() : null;
 		}
+	}
+
+	/// <summary>
+	/// What each screen command printed, in order.
+	/// </summary>
+	public static string[] Screens(string output)
+	{
+		return output.Split(new[] { "> screen" }, StringSplitOptions.None).Skip(1).Select(s => s.Split(new[] { "\n> " }, StringSplitOptions.None)[0]).ToArray();
+	}
+
+	/// <summary>
+	/// The scenes loaded, in order.
+	/// </summary>
+	public static string[] Scenes(string output)
+	{
+		return Regex.Matches(output, "^scene (\\w+)\r?$", RegexOptions.Multiline).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 	}
 
 	/// <summary>

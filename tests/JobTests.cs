@@ -16,7 +16,7 @@ public class JobTests
 
 		Assert.Contains("android com.flurry.android.FlurryAgent.onStartSession", output);
 		Assert.Contains("sound MainTrack volume 0.70", output);
-		Assert.True(output.IndexOf("scene CrystalFantasySplashScene") < output.IndexOf("scene StructureScene"));
+		Assert.Equal(new[] { Names.CRYSTAL_FANTASY_SPLASH_SCENE, Names.STRUCTURE_SCENE, Names.HOME_SCENE }, Game.Scenes(output));
 		Assert.Matches("Preloader\\(Clone\\): progress 0\\.[1-9]", output);
 		Assert.Matches("Preloader\\(Clone\\)/loadingPhrasesLabel: \"\\w", output);
 		Assert.Contains("scene HomeScene; overlays: none", Game.After(output, "> screen"));
@@ -124,5 +124,148 @@ public class JobTests
 		Assert.Contains("sound GameWon", output);
 		Assert.Equal(2, Regex.Matches(output, "sound MatchWon volume").Count);
 		Assert.Contains("scene VictoryScene", output);
+	}
+
+	[Fact]
+	public void InGameHomeAndHelpCloseOverlaysFirstAndTheBackKeyClosesThePortal()
+	{
+		string output = Game.Play(Game.ToPortal("singleMatchButton", "click tutorialButton", "wait 1", "screen", "click screenButton", "wait 1", "screen",
+			"click homeButton", "wait 1", "screen", "click homeButton", "wait 1", "screen",
+			"click portalButton", "wait 4", "back", "wait 4", "screen", "back", "wait 1", "click confirmButton", "wait 1.5"));
+		string[] screens = Game.Screens(output);
+
+		Assert.Contains("logEvent(\"In_game_help\", {\"timeUntilUse\"=\"< 1 min\"}", output);
+		Assert.Contains("overlays: InGameTutorialState", screens[0]);
+		Assert.Contains("overlays: none", screens[1]);
+		Assert.Contains("\"VOCÊ QUER MESMO ENCERRAR ESTE JOGO?\"", screens[2]);
+		Assert.Contains("overlays: none", screens[3]);
+		Assert.Contains("toqueParaAbrir", screens[4]);
+		Assert.DoesNotContain("Portal(Clone)", screens[4]);
+		Assert.Equal(Names.HOME_SCENE, Game.Scenes(output).Last());
+	}
+
+	[Fact]
+	public void VictoryShowsTheWinnerSharesAndStartsANewGame()
+	{
+		object[] win = Game.ToPortal("singleMatchButton", "wait 21").Concat(Game.WinMatch(2)).Concat(new object[] { "wait 1", "screen" }).ToArray();
+		int winner = 0;
+		int mode = -1;
+		string output = Game.Play(win.Concat(new object[] { "click shareButton", "click newGameButton", "wait 1.5",
+			(Action)(() => { winner = GlobalGameManager.Instance.WinnerPlayerIndex; mode = GlobalGameManager.Instance.GameMode; }) }).ToArray());
+		string screen = Game.Screens(output)[0];
+
+		Assert.Contains("victoryScene/player2: sprite player2Winner", screen);
+		Assert.DoesNotContain("victoryScene/player1:", screen);
+		Assert.Contains("player2SingleMatchBadgesContainer/badge1: sprite matchBadge1", screen);
+		Assert.Contains("open url http://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=http%3A%2F%2Fwww.game-site.example", output);
+		Assert.Contains("&caption=Cards+colecion%C3%A1veis+com+os+personagens", output);
+		Assert.Contains("logEvent(\"Share_winner_screen\")", output);
+		Assert.Equal(Names.GAME_MODE_SCENE, Game.Scenes(output).Last());
+		Assert.Equal(-1, winner);
+		Assert.Equal(0, mode);
+
+		Assert.Equal(Names.HOME_SCENE, Game.Scenes(Game.Play(win.Concat(new object[] { "back", "wait 1.5" }).ToArray())).Last());
+	}
+
+	[Fact]
+	public void AlbumCollectionLeadsToTheAlbumAndBack()
+	{
+		string output = Game.Play(Game.TO_HOME, "click vitualAlbumButton", "wait 1.5", "click newCollectionButton", "click collectionButton", "wait 1.5",
+			"back", "wait 1.5", "click homeButton", "wait 1.5", "click vitualAlbumButton", "wait 1.5", "back", "wait 1.5");
+
+		Assert.Contains("logEvent(\"New_collection_click\")", output);
+		Assert.Equal(new[] { Names.HOME_SCENE, Names.VIRTUAL_ALBUM_COLLECTION_SCENE, Names.VIRTUAL_ALBUM_SCENE, Names.VIRTUAL_ALBUM_COLLECTION_SCENE,
+			Names.HOME_SCENE, Names.VIRTUAL_ALBUM_COLLECTION_SCENE, Names.HOME_SCENE }, Game.Scenes(output).Skip(2));
+	}
+
+	[Fact]
+	public void AlbumCountsSearchesAndShowsTheLightBox()
+	{
+		string prefs = Game.NewPrefs();
+		object[] toAlbum = { Game.TO_HOME, "click vitualAlbumButton", "wait 1.5", "click collectionButton", "wait 5" };
+		string output = Game.PlayWith(prefs, toAlbum.Concat(new object[] { "click albumGrid/1/interfaceContainer/removeButton",
+			"click albumGrid/1/interfaceContainer/addButton", "click albumGrid/1/interfaceContainer/addButton", "click searchButton",
+			"type searchInputLabel 58", "wait 2", "click albumGrid/58", "wait 2", "screen", "click cardLightBox/addButton", "click shareCardButton",
+			"click closeButton", "wait 3", "screen", "back", "wait 1.5" }).ToArray());
+		string lightBox = Game.Screens(output)[0];
+
+		Assert.Contains("logEvent(\"Album_card_removed\", {\"name\"=\"Personagem 1\", \"index\"=\"0\", \"amount\"=\"0\"", output);
+		Assert.Contains("logEvent(\"Album_card_added\", {\"name\"=\"Personagem 1\", \"index\"=\"0\", \"amount\"=\"2\"", output);
+		Assert.Contains("logEvent(\"Virtual_album_search\", {\"name\"=\"Personagem 58\", \"index\"=\"57\"", output);
+		Assert.Contains("cardLightBox/cardNameLabel: \"PERSONAGEM 58\"", lightBox);
+		Assert.Contains("cardLightBox/cardIndexLabel: \"58/110\"", lightBox);
+		Assert.Contains("cardLightBox/cardTypeUISprite: sprite diamondType", lightBox);
+		Assert.Contains("cardLightBox/cardAmountLabel: \"0\"", lightBox);
+		Assert.Contains("logEvent(\"Album_holographic_card_added\", {\"name\"=\"Personagem 58\", \"index\"=\"57\", \"amount\"=\"1\"", output);
+		Assert.Contains("open url http://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=http%3A%2F%2Fwww.cardalbum.example&picture=http%3A%2F%2Fwww.cardalbum.example%2Fimagens%2Fmagia-dos-cristais%2Fcard58.png", output);
+		Assert.Contains("logEvent(\"Share_holographic_card\"", output);
+		Assert.DoesNotContain("cardLightBox", Game.Screens(output)[1]);
+		Assert.Contains("albumGrid/58/interfaceContainer/cardsAmountLabel: \"1\"", Game.Screens(output)[1]);
+		Assert.Equal(Names.VIRTUAL_ALBUM_COLLECTION_SCENE, Game.Scenes(output).Last());
+
+		output = Game.PlayWith(prefs, toAlbum.Concat(new object[] { "screen", "click searchButton", "type searchInputLabel vil", "wait 2", "type searchInputLabel x", "screen" }).ToArray());
+		Assert.Contains("albumGrid/1/interfaceContainer/cardsAmountLabel: \"2\"", Game.Screens(output)[0]);
+		Assert.Contains("logEvent(\"Virtual_album_search\", {\"name\"=\"Vilão 5\", \"index\"=\"4\"", output);
+		Assert.Matches("searchMatchFoundSprite: sprite, color 1.00,0.00,0.00, scale", Game.Screens(output)[1]);
+	}
+
+	[Fact]
+	public void TutorialsPlayWithNarrationAndSubtitles()
+	{
+		string output = Game.Play(Game.TO_HOME, "click tutorialButton", "wait 2", "screen", "click itemsGrid/2", "wait 1", "screen", "wait 2.5", "screen",
+			"click playerStatusButton", "wait 1", "screen", "click playerStatusButton", "wait 7", "screen", "click playerStatusButton", "wait 1",
+			"click nextButton", "wait 1", "click previousButton", "wait 1", "click closeButton", "wait 1", "screen", "click itemsGrid/1/playButton",
+			"back", "wait 1", "back", "wait 1.5");
+		string[] screens = Game.Screens(output);
+
+		Assert.Contains("itemsGrid/1/titleLabel: \"COMO JOGAR\"", screens[0]);
+		Assert.Contains("logEvent(\"Tutorial_watch\", {\"index\"=\"1\"}", output);
+		Assert.Contains("sound 2 volume 1.00", output);
+		Assert.Contains("tutorialAnimationContainer/anim2(Clone): animation", screens[1]);
+		Assert.Contains("tutorialTitleLabel: \"CAPTURANDO CRISTAIS\"", screens[1]);
+		Assert.Contains("tutorialSubtitlesLabel: \"Tutorial 2, legenda 1.\"", screens[1]);
+		Assert.Contains("playerStatusButton: button, sprite pauseIcon", screens[1]);
+		Assert.Contains("tutorialSubtitlesLabel: \"Tutorial 2, legenda 2.\"", screens[2]);
+		Assert.Contains("playerStatusButton: button, sprite playIcon", screens[3]);
+		Assert.Contains("anim2(Clone): animation, paused", screens[3]);
+		Assert.Contains("playerStatusButton: button, sprite restartIcon", screens[4]);
+		Assert.Equal(3, Regex.Matches(Game.Between(output, "click itemsGrid/2", "click nextButton"), "sound 2 volume").Count);
+		Assert.Contains("logEvent(\"Tutorial_watch\", {\"index\"=\"2\"}", output);
+		Assert.Contains("itemsGrid/3/titleLabel: \"ABRINDO PORTAIS\"", screens[5]);
+		Assert.DoesNotContain("tutorialPlayer", screens[5]);
+		Assert.Contains("logEvent(\"Tutorial_watch\", {\"index\"=\"0\"}", output);
+		Assert.Equal(2, Regex.Matches(output, "log: CLOSE PLAYER").Count);
+		Assert.Equal(Names.HOME_SCENE, Game.Scenes(output).Last());
+	}
+
+	[Fact]
+	public void OverlaysOpenAndCloseThroughTheStateMachine()
+	{
+		InterfaceStateMachine states = null;
+		Action find = () => states = InterfaceStateMachine.Instance;
+		string output = Game.Play(Game.TO_HOME, find, (Action)(() => { states.ShowFacebookOverlayState(); states.ShowGooglePlayOverlayState(); states.ShowGooglePlayLoginState(); }),
+			"wait 1", "screen", (Action)(() => states.CloseAllStatesExcept(StructureNames.FACEBOOK_OVERLAY_STATE)), "wait 1", "screen",
+			(Action)(() => { states.ToggleState(StructureNames.PAUSE_STATE); states.SwitchState(Names.IN_GAME_TUTORIAL_STATE); }), "wait 1", "screen",
+			(Action)(() => { GlobalGameManager.Instance.GameMode = 2; states.ShowScoreState(2, 1); states.ShowWinnerConfirmationState(2, "Vencedor", "Sem volta", null); }),
+			"wait 2", "screen", "back", "wait 1", "screen", (Action)(() => { states.CloseAllStates(); states.ShowConfirmationState("Aviso", "Sem volta", null); }),
+			"wait 1", "screen", "click confirmButton", "wait 1", "screen", (Action)(() => states.ShowPauseState()), "wait 1", "back", "wait 1", "screen",
+			"click quitButton", "wait 1", "screen", "click confirmButton", "wait 1");
+		string[] screens = Game.Screens(output);
+
+		Assert.Contains("overlays: FacebookSignupOverlayState, GooglePlayLoginOverlayState;", screens[0]);
+		Assert.Single(Regex.Matches(screens[0], "GooglePlayLoginOverlayState\\(Clone\\)/overlay"));
+		Assert.Contains("overlays: FacebookSignupOverlayState;", screens[1]);
+		Assert.Contains("overlays: InGameTutorialState;", screens[2]);
+		Assert.Contains("overlays: InGameTutorialState, ScoreState, WinnerConfirmationState;", screens[3]);
+		Assert.Contains("ScoreState(Clone)/box/player1ThreeMatchesBadgesContainer/badge2: sprite matchBadge2", screens[3]);
+		Assert.Contains("ScoreState(Clone)/box/player2ThreeMatchesBadgesContainer/badge2: sprite disabledBadge", screens[3]);
+		Assert.Contains("WinnerConfirmationState(Clone)/box/threeMatchesBadgesContainer/badge2: sprite matchBadge2", screens[3]);
+		Assert.Contains("overlays: InGameTutorialState, ScoreState;", screens[4]);
+		Assert.Contains("ConfirmationState(Clone)/box/confirmButton: button, anchors 0+30..1-30", screens[5]);
+		Assert.DoesNotContain("cancelButton", screens[5]);
+		Assert.Contains("overlays: none", screens[6]);
+		Assert.Contains("overlays: PauseState;", screens[7]);
+		Assert.Contains("titleLabel: \"SAIR\"", screens[8]);
+		Assert.EndsWith("quit", output.Trim());
 	}
 }
