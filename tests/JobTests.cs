@@ -268,4 +268,63 @@ public class JobTests
 		Assert.Contains("titleLabel: \"SAIR\"", screens[8]);
 		Assert.EndsWith("quit", output.Trim());
 	}
+
+	[Fact]
+	public void ButtonsPlayTheirSoundAndMuteIsRememberedByTheNextRun()
+	{
+		string prefs = Game.NewPrefs();
+		string output = Game.PlayWith(prefs, Game.ToPortal("singleMatchButton", "click muteToggle", "wait 1", "screen", "click homeButton"));
+
+		Assert.Contains("sound Button volume 1.00", Game.Between(output, "click newGameButton", "> wait"));
+		Assert.Contains("muteToggle: on", Game.Screens(output)[0]);
+		Assert.Contains("playing: MainTrack 0.70 muted", Game.Screens(output)[0]);
+		Assert.DoesNotContain("sound", Game.After(output, "click homeButton"));
+
+		output = Game.PlayWith(prefs, Game.TO_HOME, "click newGameButton", "wait 1.5");
+		Assert.Contains("sound MainTrack volume 0.70 muted", output);
+		Assert.DoesNotContain("sound Button", output);
+		Assert.Contains("quickMenu/muteButton/muteIcon: sprite soundOff", Game.Play(Game.TO_HOME, "wait 1.5", "click quickMenu", "wait 1", "click muteButton", "screen"));
+	}
+
+	[Fact]
+	public void QuickMenuClosesItselfTogglesAndOpensItsScenes()
+	{
+		string output = Game.Play("wait 7.5", "screen", "wait 1.5", "screen", "click quickMenu", "wait 1", "screen", "click quickMenu", "wait 1", "screen",
+			"click quickMenu", "wait 1", "click scoreButton", "wait 1.5", "back");
+		string[] screens = Game.Screens(output);
+
+		Assert.Contains("quickMenu/scoreButton: button", screens[0]);
+		Assert.Contains("quickMenu/muteButton/muteIcon: sprite soundOn", screens[0]);
+		Assert.DoesNotContain("quickMenu/", screens[1]);
+		Assert.Contains("quickMenu/homeButton: button", screens[2]);
+		Assert.DoesNotContain("quickMenu/", screens[3]);
+		Assert.Contains(Names.VICTORY_SCENE, Game.Scenes(output));
+		Assert.Equal(2, Game.Scenes(Game.Play(Game.TO_HOME, "wait 1.5", "click quickMenu", "wait 1", "click homeButton", "wait 1.5")).Count(s => s == Names.HOME_SCENE));
+	}
+
+	[Fact]
+	public void SessionAnalyticsFollowPauseAndReportTheSessionAtQuit()
+	{
+		string output = Game.Play(Game.ToPortal("singleMatchButton", "pause", "resume", "click portalButton", "wait 4", "click portalButton", "wait 25")
+			.Concat(Game.WinMatch(1)).ToArray());
+
+		Assert.Contains("> pause\nandroid com.flurry.android.FlurryAgent.onEndSession(", output.Replace("\r", ""));
+		Assert.Contains("> resume\nandroid com.flurry.android.FlurryAgent.onStartSession(com.unity3d.player.UnityPlayer.currentActivity, \"YOUR_FLURRY_ANDROID_KEY\")", output.Replace("\r", ""));
+		Assert.Contains("logEvent(\"Game_session_data\", {\"Game_complete_amount\"=\"1\", \"Average_game_complete_time\"=\"< 1 min\", \"Player_one_victories\"=\"1\", "
+			+ "\"Player_two_victories\"=\"0\", \"Player_one_crystals_captured\"=\"1\", \"Player_two_crystals_captured\"=\"0\", \"Crystal_captures_amount\"=\"1\"", output);
+		Assert.Contains("\"Portals_opened\"=\"1\", \"Average_portal_open_time\"=\"< 1 min\"}", output);
+	}
+
+	[Fact]
+	public void SceneEffectsRunForAMinuteWithoutError()
+	{
+		string output = Game.Play(Game.ToPortal("singleMatchButton", "wait 60", "click portalButton", "wait 60", "click homeButton", "click confirmButton", "wait 1.5",
+			"wait 60", "click tutorialButton", "wait 60", "click homeButton", "wait 1.5", "click vitualAlbumButton", "wait 1.5", "click collectionButton", "wait 5",
+			"click searchButton", "type searchInputLabel 58", "wait 2", "click albumGrid/58", "wait 60", "screen"));
+
+		Assert.Equal(Names.VIRTUAL_ALBUM_SCENE, Game.Scenes(output).Last());
+		Assert.Contains("cardLightBox/holographicEffect", Game.Screens(output)[0]);
+		Assert.DoesNotContain("exception", output);
+		Assert.DoesNotContain("error", output);
+	}
 }

@@ -48,6 +48,7 @@ namespace DG.Tweening
 		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
+		internal bool independent;
 		internal bool started;
 		internal bool killed;
 		internal TweenCallback onStart;
@@ -183,7 +184,7 @@ namespace DG.Tweening
 			{
 				try
 				{
-					tween.Update(Time.deltaTime);
+					tween.Update(tween.independent ? Time.unscaledDeltaTime : Time.deltaTime);
 				}
 				catch (Exception)
 				{
@@ -227,11 +228,11 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Independent of the time scale; the engine here has none, so every tween runs on the same
-		/// clock.
+		/// With true the tween runs on unscaled time.
 		/// </summary>
 		public static T SetUpdate<T>(this T tween, bool isIndependentUpdate) where T : Tween
 		{
+			tween.independent = isIndependentUpdate;
 			return tween;
 		}
 
