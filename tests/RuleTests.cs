@@ -45,6 +45,7 @@ public class RuleTests
 		Assert.True(data.UserIsMale);
 		data.UserIsMale = false;
 		Assert.Equal("f", data.UserGender);
+		Assert.Contains("Constants.FEMALE\nandroid com.flurry.android.FlurryAgent.setGender", Game.PlayWith(PlayerPrefs.path, "wait 1").Replace("\r", ""));
 	}
 
 	[Fact]

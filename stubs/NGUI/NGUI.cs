@@ -89,9 +89,7 @@ public abstract class UIRect : MonoBehaviour
 {
 	public enum AnchorUpdate
 	{
-		OnEnable,
-		OnUpdate,
-		OnStart
+		OnUpdate
 	}
 
 	/// <summary>
@@ -339,7 +337,6 @@ public class UIButtonColor : MonoBehaviour
 	{
 		Normal,
 		Hover,
-		Pressed,
 		Disabled
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Android bridge (AndroidJavaObject, AndroidJavaClass,
 // AndroidJNIHelper, AndroidJNI), and through it for the device and the analytics SDK that
-// FlurryAndroid calls: every static call prints one line with its class, method and arguments.
+// FlurryAndroid calls: every static call prints one line with its class, method and arguments,
+// and every read of a static field that is not an object one line with its class and field.
 // A java.lang.String prints its value and a java.util.HashMap its entries. Calls return nothing.
 using System;
 using System.Collections.Generic;
@@ -59,11 +60,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A static object field reads as an object named after it; other fields read as zero.
+		/// A static object field reads as an object named after it. A read of any other field prints
+		/// one line with its class and field and reads as zero: its value is the device's.
 		/// </summary>
 		public T GetStatic<T>(string fieldName)
 		{
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(_className + "." + fieldName) : default(T);
+			if (typeof(T) == typeof(AndroidJavaObject))
+			{
+				return (T)(object)new AndroidJavaObject(_className + "." + fieldName);
+			}
+			Engine.Print("android " + _className + "." + fieldName);
+			return default(T);
 		}
 
 		public void Dispose()

@@ -185,37 +185,19 @@ namespace UnityEngine
 
 		public int[] triangles { get; set; } = new int[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector3[] normals { get; private set; } = new Vector3[0];
-		public Bounds bounds { get; private set; }
 
 		/// <summary>
-		/// Each vertex gets the normalised sum of the normals of the triangles it belongs to.
+		/// The renderer's work: no renderer is rebuilt here, so nothing is done.
 		/// </summary>
 		public void RecalculateNormals()
 		{
-			Vector3[] sums = new Vector3[_vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				Vector3 a = _vertices[triangles[i]];
-				Vector3 face = Vector3.Cross(_vertices[triangles[i + 1]] - a, _vertices[triangles[i + 2]] - a);
-				for (int k = 0; k < 3; k++)
-				{
-					sums[triangles[i + k]] = sums[triangles[i + k]] + face;
-				}
-			}
-			normals = sums.Select(n => n.normalized).ToArray();
 		}
 
+		/// <summary>
+		/// The renderer's work: no renderer is rebuilt here, so nothing is done.
+		/// </summary>
 		public void RecalculateBounds()
 		{
-			if (_vertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Vector3 min = new Vector3(_vertices.Min(v => v.x), _vertices.Min(v => v.y), _vertices.Min(v => v.z));
-			Vector3 max = new Vector3(_vertices.Max(v => v.x), _vertices.Max(v => v.y), _vertices.Max(v => v.z));
-			bounds = new Bounds((min + max) * 0.5f, max - min);
 		}
 
 		/// <summary>

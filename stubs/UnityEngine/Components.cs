@@ -41,15 +41,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Plays an animation prefab's clip; enabled false holds it on its frame.
+	/// Animation is not drawn here, so Play has no frame to move to; the scripts only start it and
+	/// set enabled.
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		public int stateNameHash { get; private set; }
-
 		public void Play(int stateNameHash)
 		{
-			this.stateNameHash = stateNameHash;
 		}
 	}
 

@@ -314,11 +314,6 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return gameObject.GetComponents<T>();
@@ -358,11 +353,6 @@ namespace UnityEngine
 		public Transform root
 		{
 			get { return _parent == null ? this : _parent.root; }
-		}
-
-		public int childCount
-		{
-			get { return children.Count; }
 		}
 
 		public Transform GetChild(int index)

@@ -75,16 +75,6 @@ namespace UnityEngine
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
 
-		public static bool operator ==(Vector3 a, Vector3 b)
-		{
-			return a.x == b.x && a.y == b.y && a.z == b.z;
-		}
-
-		public static bool operator !=(Vector3 a, Vector3 b)
-		{
-			return !(a == b);
-		}
-
 		/// <summary>
 		/// Unclamped, for the tweens' overshooting easings; Lerp clamps t.
 		/// </summary>
@@ -98,19 +88,9 @@ namespace UnityEngine
 			return LerpUnclamped(a, b, Math.Max(0, Math.Min(1, t)));
 		}
 
-		public static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
-		}
-
-		public Vector3 normalized
-		{
-			get { float m = magnitude; return m > 1e-5f ? this * (1 / m) : zero; }
 		}
 
 		/// <summary>
@@ -172,20 +152,6 @@ namespace UnityEngine
 			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
 
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-
-		private static byte ToByte(float f)
-		{
-			return (byte)Math.Round(Math.Max(0, Math.Min(1, f)) * 255);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public struct Color32
@@ -232,12 +198,13 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center;
 		public Vector3 size;
 
+		/// <summary>
+		/// Only the size is ever read back, through extents.
+		/// </summary>
 		public Bounds(Vector3 center, Vector3 size)
 		{
-			this.center = center;
 			this.size = size;
 		}
 
