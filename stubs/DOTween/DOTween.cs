@@ -142,12 +142,12 @@ namespace DG.Tweening
 
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			return To(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t);
+			return To(getter, setter, endValue, duration, LerpUnclamped);
 		}
 
 		public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
 		{
-			return To(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t));
+			return To(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(LerpUnclamped(a, b, t)));
 		}
 
 		public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
@@ -158,6 +158,14 @@ namespace DG.Tweening
 		public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
 		{
 			return To(getter, setter, endValue, duration, Color.LerpUnclamped);
+		}
+
+		/// <summary>
+		/// Unclamped, for the overshooting easings.
+		/// </summary>
+		internal static float LerpUnclamped(float a, float b, float t)
+		{
+			return a + (b - a) * t;
 		}
 
 		/// <summary>
@@ -285,7 +293,7 @@ namespace DG.Tweening
 
 		public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
 		{
-			return DOTween.To(() => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration, (a, b, t) => a + (b - a) * t, target);
+			return DOTween.To(() => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration, DOTween.LerpUnclamped, target);
 		}
 
 		public static int DOKill(this Component target, bool complete = false)

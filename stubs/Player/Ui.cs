@@ -75,7 +75,7 @@ public static class Ui
 	}
 
 	/// <summary>
-	/// The disabled badge and the five match badges.
+	/// The five match badges, one for each match won, in order.
 	/// </summary>
 	public static Sprite[] MatchBadgeSprites()
 	{

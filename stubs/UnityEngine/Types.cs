@@ -151,7 +151,6 @@ namespace UnityEngine
 		{
 			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
-
 	}
 
 	public struct Color32
