@@ -105,9 +105,10 @@ public class AlbumCards : MonoBehaviour
 		string albumCardsString = GlobalGameManager.Instance.globalGameData.AlbumCards;
 		if(!string.IsNullOrEmpty(albumCardsString))
 		{
-			// The split array replaces the one sized in Init, so its length follows the saved
-			// string, not the node count.
+			// The split array is resized to the node count, so cards the saved string does not
+			// reach start at 0.
 			_savedCards = albumCardsString.Split(new char[]{','});
+			System.Array.Resize(ref _savedCards, _cardsAmount);
 		} else {
 			// First run: store all zeros so the next load finds one entry per card, e.g. 3 cards
 			// give "0,0,0".

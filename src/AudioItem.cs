@@ -79,9 +79,9 @@ public class AudioItem : MonoBehaviour
             source.mute = isMuted;
 			if(!Loop)
 			{
-				// The timer covers delay plus clip length, so a clip delayed by 2 s lasting 3 s
-				// becomes Stopped after 5 s.
-				StartCoroutine("ChangeStateToStopped", delay + clip.length);
+				// The timer covers delay plus the rest of the clip, so a clip delayed by 2 s lasting
+				// 3 s becomes Stopped after 5 s, and a resumed one counts from where it was paused.
+				StartCoroutine("ChangeStateToStopped", delay + clip.length - source.time);
 			}
 		}
 	}

@@ -131,7 +131,6 @@ public class AudioManager : MonoBehaviour
         if (!CheckInitialization()) { return; }
         AudioItem item = GetAudioItemByName(audioName);
         // Stops any running fade first so it cannot overwrite the new volume on its next frame.
-        item.StopCoroutine("ChangeStateToStopped");
         item.StopCoroutine("VolumeFader");
         item.Volume = volume;
     }
@@ -163,8 +162,9 @@ public class AudioManager : MonoBehaviour
                 source.playOnAwake = false;
                 source.Play();
 
-                // Removes the copy after one clip length in real time and frees its counter slot.
-                StartCoroutine(DisposeOneShotAudio(os, audioIndex, source.clip.length));
+                // Removes the copy once the clip has played at its pitch, in real time, and frees its
+                // counter slot.
+                StartCoroutine(DisposeOneShotAudio(os, audioIndex, source.clip.length / pitch));
             }
 
 			if(autoDispose)
@@ -216,6 +216,8 @@ public class AudioManager : MonoBehaviour
         item.Volume = volume;
 	    item.Loop = loop;
 	    item.source.pitch = pitch;
+		// A fade still running would override the new volume and could stop the new sound.
+		item.StopCoroutine("VolumeFader");
 		item.Play(delay);
         // Applied after Play, so the global mute flag replaces the item's stored one.
         item.Mute(type == Type.SoundFx ? IsSoundFxMuted : IsSoundTrackMuted);
@@ -285,6 +287,7 @@ public class AudioManager : MonoBehaviour
 			GameObject.Destroy(_audioItems[i].gameObject);
 			_audioItems[i] = null;
 		}
+		_initialized = false;
 		// Frees clips the disposed items no longer reference.
 		Resources.UnloadUnusedAssets();
 	}

@@ -51,7 +51,7 @@ public class BaseState : MonoBehaviour
             box.DOScale(Vector3.one, 0.3f).SetUpdate(true);
 
         if (overlay != null)
-            DOTween.To(() => overlay.alpha, (float x) => overlay.alpha = x, 1, 0.3f).SetUpdate(true);
+            DOTween.To(() => overlay.alpha, (float x) => overlay.alpha = x, 1, 0.3f).SetUpdate(true).SetTarget(overlay).OnComplete(AnimateInComplete);
         else
             AnimateInComplete();
     }

@@ -133,6 +133,8 @@ public class Card : MonoBehaviour
 			cardHolographic.Pause();
 		}
 		
+		removeButton.SetState(savedCardsAmount == _minCardAmount ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal, false);
+		addButton.SetState(savedCardsAmount == _maxCardAmount ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal, false);
 		cardsAmountLabel.text = savedCardsAmount.ToString();
 		nameLabel.text = cardName.ToUpper();
 		numberLabel.text = (cardIndex + 1).ToString();

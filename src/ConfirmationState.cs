@@ -15,14 +15,13 @@ public class ConfirmationState : BaseState
     private EventDelegate.Callback onBack;
 
     /// <summary>
-    /// The cancel button is disabled only when the value set is false; setting true never turns it
-    /// back on.
+    /// True disables the cancel button; false turns it back on.
     /// </summary>
     public bool ConfirmOnly{
         get { return confirmOnly; }
         set{
             confirmOnly = value;
-            if(!value) cancelButton.enabled = false;
+            cancelButton.enabled = !value;
         }
     }
 
@@ -76,12 +75,12 @@ public class ConfirmationState : BaseState
     public void Show(string title, string description, Action confirm = null, Action back = null){
         GlobalGameManager.Instance.soundFx.PlayOneShotAudio("Confirmation", Vector3.zero);
         
-        // Text is upper-cased before unescaping, so escapes such as "\n" become "\N" first.
-        title = title.ToUpper();
-        description = description.ToUpper();
+        // Text is unescaped before upper-casing, so escapes such as "\n" stay line breaks.
+        title = Regex.Unescape(title);
+        description = Regex.Unescape(description);
 
-        Title = Regex.Unescape(title);
-        Description = Regex.Unescape(description);
+        Title = title.ToUpper();
+        Description = description.ToUpper();
 
         if (confirm != null){
             OnConfirm = () => confirm();

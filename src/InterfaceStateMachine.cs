@@ -53,7 +53,8 @@ public class InterfaceStateMachine : MonoBehaviour
 
     void OnDestroy()
     {
-        _Instance = null;
+        if (_Instance == this)
+            _Instance = null;
     }
 
     public int ActiveStatesLength { get { return _states.Count; } }
@@ -145,7 +146,7 @@ public class InterfaceStateMachine : MonoBehaviour
         WinnerConfirmationState state = AddState(Names.WINNER_CONFIRMATION_STATE) as WinnerConfirmationState;
         if (state)
         {
-            state.Show(victories, title.ToUpper(), description, onConfirm, onBack);
+            state.Show(victories, title, description, onConfirm, onBack);
         }
         else
         {
@@ -158,7 +159,7 @@ public class InterfaceStateMachine : MonoBehaviour
         ConfirmationState state = AddState(StructureNames.CONFIRMATION_STATE) as ConfirmationState;
         if (state)
         {
-            state.Show(title.ToUpper(), description, onConfirm, onBack);
+            state.Show(title, description, onConfirm, onBack);
         }
         else
         {

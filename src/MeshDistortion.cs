@@ -56,7 +56,7 @@ public class MeshDistortion : MonoBehaviour {
 					float angle = Mathf.Atan2(targetPos.y - actualVertices[i].y, targetPos.x - actualVertices[i].x);
 					// Within 6 units a vertex is pulled toward the point at its angle from target,
 					// at radius times its distance fraction, 15 units further in z.
-					v = Vector3.Lerp(v, new Vector3(targetPos.x + (Mathf.Cos(angle) * radius * distPercent),targetPos.y + (Mathf.Sin(angle) * radius * distPercent), targetPos.z + 15), 0.1f);
+					v = Vector3.Lerp(actualVertices[i], new Vector3(targetPos.x + (Mathf.Cos(angle) * radius * distPercent),targetPos.y + (Mathf.Sin(angle) * radius * distPercent), targetPos.z + 15), 0.1f);
 				}else{
 					v.y += Mathf.Sin (time * speed + v.x + v.y) * scale;
 					// Height eases 10% toward the wave each tick while x and z ease back toward

@@ -31,9 +31,10 @@ public class MeshSurface : MonoBehaviour {
 	void UpdateInterface(){
 		_screenWidth = Screen.width;
 		_screenHeight = Screen.height;
-		// Integer division: a width of 1080 gives 108-pixel steps, so nine steps span 972 pixels.
-		_horizontalVerticesWidth = _screenWidth / _horizontalVertices;
-		_verticalVerticesHeight = _screenHeight / _verticalVertices;
+		// Integer division over the segments: a width of 1080 gives 120-pixel steps, so nine steps
+		// span all 1080 pixels.
+		_horizontalVerticesWidth = _screenWidth / (_horizontalVertices - 1);
+		_verticalVerticesHeight = _screenHeight / (_verticalVertices - 1);
 		_cameraBounds = FTools.ScreenOrthoBounds(Camera.main);
 		Debug.Log("" + _cameraBounds.extents + "  "  + _screenWidth +"  "+_screenHeight);
 	}
@@ -133,18 +134,20 @@ public class MeshSurface : MonoBehaviour {
 		
 		// Unshare vertices
 		Vector3[] vertices = new Vector3[nonSharedTriangles.Length];
+		Vector2[] uvs = new Vector2[nonSharedTriangles.Length];
 		
-		// Each triangle corner gets its own copy of its vertex, so RecalculateNormals gives flat
-		// faces; the default grid yields 486 vertices.
+		// Each triangle corner gets its own copy of its vertex and UV, so RecalculateNormals gives
+		// flat faces; the default grid yields 486 vertices.
 		for(var i = 0; i < nonSharedTriangles.Length; i++) {
 			vertices[i] = nonSharedVertices[nonSharedTriangles[i]];
+			uvs[i] = _uvs[nonSharedTriangles[i]];
 			nonSharedTriangles[i] = i;
 		}
 		
 		// Assign back the molested vertices
 		_mesh.vertices = vertices;
 		_mesh.triangles = nonSharedTriangles;
-		_mesh.uv = _uvs;
+		_mesh.uv = uvs;
 		_mesh.RecalculateNormals();
 		_mesh.RecalculateBounds();
 		_mesh.Optimize();

@@ -205,7 +205,7 @@ public partial class PortalManager : MonoBehaviour
 		DOTween.To(() => portalContainer.localScale, delegate(Vector3 x)
 		{
 			portalContainer.localScale = x;
-		}, to, 0.5f).SetEase(Ease.OutBack).SetLoops(2, LoopType.Yoyo);
+		}, to, 0.5f).SetEase(Ease.OutBack).SetLoops(2, LoopType.Yoyo).SetTarget(portalContainer);
 	}
 
 	private void OnOpenComplete()

@@ -59,9 +59,9 @@ public class TutorialAudioAndSubtitles : MonoBehaviour
 	private void PrepareSubtitles(int tutorialIndex)
 	{
 		Init();
-		// Subtitles are reparsed only when the tutorial changes, so playing after a pause keeps
-		// the current position in the list.
-		if (tutorialIndex != _preparedSubtitlesTutorialIndex)
+		// Subtitles are reparsed only when the tutorial changes or the list has run out, so playing
+		// after a pause keeps the current position in the list; Update then catches up with the audio.
+		if (tutorialIndex != _preparedSubtitlesTutorialIndex || _subtitles.Count == 0)
 		{
 			_preparedSubtitlesTutorialIndex = tutorialIndex;
 			XmlNodeList childNodes = _tutorialNodes[tutorialIndex].SelectSingleNode(_subtitleRootNodeName).ChildNodes;
@@ -137,7 +137,7 @@ public class TutorialAudioAndSubtitles : MonoBehaviour
 					}
 				}
 			}
-			else if (_subtitles.Count == 0 && !_activeAudioItem.source.isPlaying && _activeAudioItem.source.time == 0f)
+			else if (_subtitles.Count <= 1 && !_activeAudioItem.source.isPlaying && _activeAudioItem.source.time == 0f)
 			{
 				// onComplete is called without a null check, so a listener must be set before
 				// playing.

@@ -158,7 +158,7 @@ public class TutorialPlayer : MonoBehaviour
         Animator anim = _tutorialAnimGameObject.GetComponent<Animator>();
         // Restarts the default layer's current state from the start; this expects an animation to
         // be loaded.
-        anim.Play(0);
+        anim.Play(0, -1, 0f);
     }
 
     public void Close()

@@ -40,6 +40,7 @@ public class TutorialTransitionController : MonoBehaviour
 			transitionSprite.material = transitionInMaterial;
 
 			DOTween.To(()=> transitionSprite.color, x=> transitionSprite.color = x, transitionInCompleteColor,  transitionTime)
+				.SetTarget(transitionSprite)
 				.OnComplete(TransitionInCompleteEvent);
 		}
 		else
@@ -62,6 +63,7 @@ public class TutorialTransitionController : MonoBehaviour
 
 			DOTween.To(()=> transitionSprite.color, x=> transitionSprite.color = x, transitionOutCompleteColor,  transitionTime)
 				.SetDelay(.5f)
+				.SetTarget(transitionSprite)
 				.OnComplete(TransitionOutCompleteEvent);
 		}
 		else

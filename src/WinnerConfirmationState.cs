@@ -39,9 +39,7 @@ public class WinnerConfirmationState : BaseState {
 		}
 		set {
 			confirmOnly = value;
-			if (!value) {
-				cancelButton.enabled = false;
-			}
+			cancelButton.enabled = !value;
 		}
 	}
 
@@ -139,12 +137,12 @@ public class WinnerConfirmationState : BaseState {
 			});
 		}
 
-		title = title.ToUpper ();
-		description = description.ToUpper ();
+		// Unescape turns an escaped "\n" in the text into a real line break, before upper-casing.
+		title = Regex.Unescape (title);
+		description = Regex.Unescape (description);
 
-		// Unescape turns an escaped "\n" in the text into a real line break.
-		Title = Regex.Unescape(title);
-		Description = Regex.Unescape (description);
+		Title = title.ToUpper ();
+		Description = description.ToUpper ();
 
 		if (confirm != null) {
 			OnConfirm = delegate {

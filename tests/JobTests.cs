@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -207,6 +209,13 @@ public class JobTests
 		Assert.Contains("albumGrid/1/interfaceContainer/cardsAmountLabel: \"2\"", Game.Screens(output)[0]);
 		Assert.Contains("logEvent(\"Virtual_album_search\", {\"name\"=\"Vilão 5\", \"index\"=\"4\"", output);
 		Assert.Matches("searchMatchFoundSprite: sprite, color 1.00,0.00,0.00, scale", Game.Screens(output)[1]);
+
+		PlayerPrefs.path = Game.NewPrefs();
+		new GameObject("data").AddComponent<GlobalGameData>().AlbumCards = "3,1";
+		output = Game.PlayWith(PlayerPrefs.path, toAlbum.Concat(new object[] { "wait 1", "screen" }).ToArray());
+		Assert.Contains("albumGrid/1/interfaceContainer/cardsAmountLabel: \"3\"", output);
+		Assert.Contains("albumGrid/3/nameLabel: \"PERSONAGEM 3\"", output);
+		Assert.DoesNotContain("exception", output);
 	}
 
 	[Fact]
@@ -236,6 +245,20 @@ public class JobTests
 		Assert.Contains("logEvent(\"Tutorial_watch\", {\"index\"=\"0\"}", output);
 		Assert.Equal(2, Regex.Matches(output, "log: CLOSE PLAYER").Count);
 		Assert.Equal(Names.HOME_SCENE, Game.Scenes(output).Last());
+
+		XmlDocument oneSubtitle = new XmlDocument();
+		oneSubtitle.LoadXml("<tutorials>" + string.Concat(Enumerable.Repeat("<tutorial fileIndex=\"2\"><title>Um</title><subtitles><subtitle time=\"0\">Uma legenda.</subtitle></subtitles></tutorial>", 2)) + "</tutorials>");
+		output = Game.Play(Game.TO_HOME, "click tutorialButton", "wait 2", "click itemsGrid/2", "wait 5", "click playerStatusButton", "wait 0.5", "click playerStatusButton",
+			"wait 0.5", "screen", "wait 3", "click playerStatusButton", "wait 6.5", "screen",
+			(Action)(() => GameObject.Find("tutorialAudioAndSubtitles").GetComponent<TutorialAudioAndSubtitles>().LoadTutorialData(oneSubtitle.DocumentElement.ChildNodes)),
+			"click playerStatusButton", "wait 1", "screen", "wait 6", "screen");
+		screens = Game.Screens(output);
+		Assert.DoesNotContain("exception", output);
+		Assert.Contains("tutorialSubtitlesLabel: \"Tutorial 2, legenda 3.\"", screens[0]);
+		Assert.Contains("playerStatusButton: button, sprite restartIcon", screens[1]);
+		Assert.Contains("tutorialSubtitlesLabel: \"Uma legenda.\"", screens[2]);
+		Assert.Contains("tutorialSubtitlesLabel: \"\"", screens[3]);
+		Assert.Contains("playerStatusButton: button, sprite restartIcon", screens[3]);
 	}
 
 	[Fact]
@@ -267,6 +290,18 @@ public class JobTests
 		Assert.Contains("overlays: PauseState;", screens[7]);
 		Assert.Contains("titleLabel: \"SAIR\"", screens[8]);
 		Assert.EndsWith("quit", output.Trim());
+
+		ConfirmationState dialog = null;
+		output = Game.Play(Game.TO_HOME, (Action)(() => new GameObject("second").AddComponent<InterfaceStateMachine>()), "wait 0.1", (Action)(() =>
+			{
+				InterfaceStateMachine.Instance.ShowConfirmationState("Aviso\\nfinal", "Linha 1\\nlinha 2", () => { });
+				dialog = (ConfirmationState)InterfaceStateMachine.Instance.GetState(StructureNames.CONFIRMATION_STATE);
+			}), "wait 1", (Action)(() => dialog.ConfirmOnly = true), "click cancelButton", "wait 1", "screen",
+			(Action)(() => dialog.ConfirmOnly = false), "click cancelButton", "wait 1", "screen");
+		screens = Game.Screens(output);
+		Assert.Contains("titleLabel: \"AVISO / FINAL\"", screens[0]);
+		Assert.Contains("descriptionLabel: \"LINHA 1 / LINHA 2\"", screens[0]);
+		Assert.Contains("overlays: none", screens[1]);
 	}
 
 	[Fact]
@@ -284,6 +319,21 @@ public class JobTests
 		Assert.Contains("sound MainTrack volume 0.70 muted", output);
 		Assert.DoesNotContain("sound Button", output);
 		Assert.Contains("quickMenu/muteButton/muteIcon: sprite soundOff", Game.Play(Game.TO_HOME, "wait 1.5", "click quickMenu", "wait 1", "click muteButton", "screen"));
+
+		AudioManager soundFx = null;
+		AudioManager music = null;
+		output = Game.Play(Game.TO_HOME, (Action)(() =>
+			{
+				soundFx = GlobalGameManager.Instance.soundFx;
+				music = GlobalGameManager.Instance.music;
+				soundFx.PlayAudio("GameWon");
+				soundFx.SetVolume("GameWon", 0.5f);
+				music.FadeVolume(Names.MAIN_TRACK, 0, 0.05f, true);
+			}), "wait 0.1", (Action)(() => music.PlayAudio(Names.MAIN_TRACK, true, 0.7f)), "wait 3", (Action)(() => soundFx.PlayAudio("GameWon")), "wait 0.1",
+			(Action)(() => { soundFx.Dispose(); soundFx.Init(); }), "screen", "click newGameButton");
+		Assert.Equal(2, Regex.Matches(output, "sound GameWon volume").Count);
+		Assert.Contains("playing: MainTrack 0.70", Game.Screens(output)[0]);
+		Assert.Contains("sound Button", Game.After(output, "click newGameButton"));
 	}
 
 	[Fact]

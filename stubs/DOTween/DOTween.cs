@@ -244,6 +244,15 @@ namespace DG.Tweening
 			return tween;
 		}
 
+		/// <summary>
+		/// The object that Kill and DOKill find the tween by.
+		/// </summary>
+		public static T SetTarget<T>(this T tween, object target) where T : Tween
+		{
+			tween.target = target;
+			return tween;
+		}
+
 		public static T OnStart<T>(this T tween, TweenCallback action) where T : Tween
 		{
 			tween.onStart = action;

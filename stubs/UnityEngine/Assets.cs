@@ -184,7 +184,21 @@ namespace UnityEngine
 		}
 
 		public int[] triangles { get; set; } = new int[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
+
+		/// <summary>
+		/// Needs one entry a vertex, else the engine refuses it with an error; nothing here draws the
+		/// mesh, so only the length is checked.
+		/// </summary>
+		public Vector2[] uv
+		{
+			set
+			{
+				if (value.Length != _vertices.Length)
+				{
+					Debug.LogError("Mesh.uv: " + value.Length + " entries for " + _vertices.Length + " vertices; not set");
+				}
+			}
+		}
 
 		/// <summary>
 		/// The renderer's work: no renderer is rebuilt here, so nothing is done.

@@ -46,7 +46,7 @@ namespace UnityEngine
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		public void Play(int stateNameHash)
+		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 		}
 	}
