@@ -118,12 +118,12 @@ public partial class PortalManager : MonoBehaviour
 	/// </summary>
 	public void SortPortal()
 	{
-		int num = UnityEngine.Random.Range(0, 3);
+		int portalIndex = UnityEngine.Random.Range(0, 3);
 		try
 		{
 			// An empty index list makes the index throw; the catch clears the list so the fallback
 			// below opens the first random pick.
-			num = _availablePortalsIndexes[UnityEngine.Random.Range(0, _availablePortalsIndexes.Count)];
+			portalIndex = _availablePortalsIndexes[UnityEngine.Random.Range(0, _availablePortalsIndexes.Count)];
 		}
 		catch
 		{
@@ -131,7 +131,7 @@ public partial class PortalManager : MonoBehaviour
 		}
 		if (_availablePortalsIndexes.Count > 0)
 		{
-			if (num == _lastPortalIndex)
+			if (portalIndex == _lastPortalIndex)
 			{
 				// After three repeats the last type is dropped from the pool and the pick is
 				// redrawn, so the repeat chain stops.
@@ -152,16 +152,16 @@ public partial class PortalManager : MonoBehaviour
 				{
 					_availablePortalsIndexes.Add(_lastPortalIndex);
 				}
-				_lastOpenedPortalsAmount[num]++;
+				_lastOpenedPortalsAmount[portalIndex]++;
 			}
-			_lastPortalIndex = num;
+			_lastPortalIndex = portalIndex;
 		}
 		else
 		{
 			Debug.Log("FALLBACK");
 			Flurry.LogEvent("Portal_sort_fallback");
 		}
-		OpenPortal(num);
+		OpenPortal(portalIndex);
 	}
 
 	/// <summary>

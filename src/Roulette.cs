@@ -49,11 +49,10 @@ public class Roulette : MonoBehaviour
 	private void Start()
 	{
 		_pSystems = rainbowParticlesContainer.GetComponentsInChildren<ParticleSystem>();
-		Transform transform = pointer.transform;
 		// The pointer starts at 270 degrees; the spin below is measured from there.
-		Vector3 vector = new Vector3(0f, 0f, 270f);
-		pointerParticlesContainer.transform.localEulerAngles = vector;
-		transform.localEulerAngles = vector;
+		Vector3 startAngles = new Vector3(0f, 0f, 270f);
+		pointerParticlesContainer.transform.localEulerAngles = startAngles;
+		pointer.transform.localEulerAngles = startAngles;
 		PrewarmRainbowParticles();
 	}
 
@@ -82,13 +81,13 @@ public class Roulette : MonoBehaviour
 		// The duration is a float drawn from 6 to 8; the turn count is an int from 10 to 20, since
 		// the upper bound is exclusive.
 		float duration = UnityEngine.Random.Range(minAnimationTime, maxAnimationTime);
-		int num = UnityEngine.Random.Range(minRouletteTurns, maxRouletteTurns + 1);
+		int turns = UnityEngine.Random.Range(minRouletteTurns, maxRouletteTurns + 1);
 		// Two independent uniform draws, so each player starts about half the time.
 		_player1Starts = UnityEngine.Random.value > UnityEngine.Random.value;
 		// Whole turns leave the pointer where it started; the extra 180 degrees points at player
 		// 2. Example: 12 turns gives 4320 or 4500.
-		float num2 = (float)num * 360f + (_player1Starts ? 0f : 180f);
-		rainbow.speed = (rainbowParticlesContainer.speed = 15f);
+		float spinAngle = turns * 360f + (_player1Starts ? 0f : 180f);
+		rainbow.speed = rainbowParticlesContainer.speed = 15f;
 		// The rainbow speeds up to -1000 over half the duration and then yoyos back, ending with
 		// the spin.
 		DOTween.To(() => rainbow.speed, delegate(float x)
@@ -109,16 +108,15 @@ public class Roulette : MonoBehaviour
 		}, 0f, 0.5f);
 		// Both rotations share the same delay, duration and angle so the particles stay aligned
 		// with the pointer.
-		pointerParticlesContainer.DOLocalRotate(new Vector3(0f, 0f, 0f - num2), duration, RotateMode.FastBeyond360).SetDelay(duration * 0.25f).SetEase(Ease.InOutQuint);
-		pointer.transform.DOLocalRotate(new Vector3(0f, 0f, 0f - num2), duration, RotateMode.FastBeyond360).SetDelay(duration * 0.25f).SetEase(Ease.InOutQuint).OnStart(OnRouletteAnimationStart)
+		pointerParticlesContainer.DOLocalRotate(new Vector3(0f, 0f, -spinAngle), duration, RotateMode.FastBeyond360).SetDelay(duration * 0.25f).SetEase(Ease.InOutQuint);
+		pointer.transform.DOLocalRotate(new Vector3(0f, 0f, -spinAngle), duration, RotateMode.FastBeyond360).SetDelay(duration * 0.25f).SetEase(Ease.InOutQuint).OnStart(OnRouletteAnimationStart)
 			.OnComplete(OnRouletteAnimationComplete);
 		StartRainbowParticles();
 	}
 
 	private void PrewarmRainbowParticles()
 	{
-		ParticleSystem[] pSystems = _pSystems;
-		foreach (ParticleSystem particleSystem in pSystems)
+		foreach (ParticleSystem particleSystem in _pSystems)
 		{
 			// A light emission before the spin, raised to 50 when it starts.
 			particleSystem.maxParticles = 10;
@@ -129,8 +127,7 @@ public class Roulette : MonoBehaviour
 
 	private void StartRainbowParticles()
 	{
-		ParticleSystem[] pSystems = _pSystems;
-		foreach (ParticleSystem particleSystem in pSystems)
+		foreach (ParticleSystem particleSystem in _pSystems)
 		{
 			particleSystem.maxParticles = 50;
 			particleSystem.emissionRate = 50f;
@@ -140,10 +137,9 @@ public class Roulette : MonoBehaviour
 
 	private void StopRainbowParticles()
 	{
-		ParticleSystem[] pSystems = _pSystems;
-		for (int i = 0; i < pSystems.Length; i++)
+		for (int i = 0; i < _pSystems.Length; i++)
 		{
-			pSystems[i].Stop();
+			_pSystems[i].Stop();
 		}
 	}
 
@@ -169,7 +165,7 @@ public class Roulette : MonoBehaviour
 		}
 		GlobalGameManager.Instance.NormalizeMusicVolume();
 		// The collider is disabled so no more taps reach the roulette once the result is shown.
-		base.collider2D.enabled = false;
+		collider2D.enabled = false;
 		pointerParticles.Stop();
 		// 0 means player 1 starts, 1 means player 2.
 		GlobalGameManager.SetFirstPlayer(_player1Starts ? 0 : 1);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -40,34 +39,34 @@ public class Shutter : MonoBehaviour
 		_shutterParts = new Transform[shutterPartsAmount];
 		for (int i = 0; i < shutterPartsAmount; i++)
 		{
-			GameObject gameObject = Instantiate(shutterPartPrefab) as GameObject;
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localScale = Vector3.one;
+			GameObject shutterPart = Instantiate(shutterPartPrefab) as GameObject;
+			shutterPart.transform.parent = transform;
+			shutterPart.transform.localScale = Vector3.one;
 			// The prefab's first child is the blade that rotates; its parent is what gets placed
 			// on the ring.
-			_shutterParts[i] = gameObject.transform.GetChild(0);
+			_shutterParts[i] = shutterPart.transform.GetChild(0);
 		}
 		_initialized = true;
 	}
 
 	public void Reposition()
 	{
-		float num = 0f;
+		float angle = 0f;
 		for (int i = 0; i < shutterPartsAmount; i++)
 		{
-			Transform transform = _shutterParts[i];
+			Transform blade = _shutterParts[i];
 			// Angle 0 points up because x uses sine and y uses cosine.
-			transform.parent.localPosition = new Vector3
+			blade.parent.localPosition = new Vector3
 			{
-				x = Mathf.Sin(num * ((float)Math.PI / 180f)) * _distance,
-				y = Mathf.Cos(num * ((float)Math.PI / 180f)) * _distance
+				x = Mathf.Sin(angle * Mathf.Deg2Rad) * _distance,
+				y = Mathf.Cos(angle * Mathf.Deg2Rad) * _distance
 			};
-			transform.parent.localEulerAngles = new Vector3
+			blade.parent.localEulerAngles = new Vector3
 			{
-				z = 0f - num
+				z = -angle
 			};
-			transform.localRotation = Quaternion.Euler(new Vector3(1f, -1f, 0f - apperture));
-			num += _anglePerPart;
+			blade.localRotation = Quaternion.Euler(new Vector3(1f, -1f, -apperture));
+			angle += _anglePerPart;
 		}
 		// Clamped to -10..60 after the parts are placed, so an out-of-range value is used for one
 		// frame before it is corrected.
@@ -76,7 +75,7 @@ public class Shutter : MonoBehaviour
 		// 1.2.
 		_distance = _minDistance + apperture / _maxApperture * 1.3f;
 		_distance = ((_distance < _minDistance) ? _minDistance : _distance);
-		base.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f - apperture));
+		transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -apperture));
 	}
 
 	private void Update()
