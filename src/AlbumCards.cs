@@ -181,7 +181,7 @@ public class AlbumCards : MonoBehaviour
 			string cardName = (_readyCardsAmount+1).ToString();
 			string cardTexturePath = "Textures/" + "Cards/" + "MagiaDosCristais/" +  cardName;
 			
-			GameObject cardGO = NGUITools.AddChild(albumGrid.gameObject, cardPrefab) as GameObject;
+			GameObject cardGO = NGUITools.AddChild(albumGrid.gameObject, cardPrefab);
 			albumGrid.repositionNow = true;
 			yield return new WaitForEndOfFrame();
 			

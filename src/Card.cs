@@ -239,7 +239,7 @@ public class Card : MonoBehaviour
 		// replaced by the image's own.
 		cardTextureText = Resources.Load(cardTexturePath) as TextAsset;
 		_cardTexture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
-		_cardTexture.LoadImage( ((TextAsset)cardTextureText).bytes );
+		_cardTexture.LoadImage( cardTextureText.bytes );
 		_uiTexture.mainTexture = _cardTexture;
 	}
 	

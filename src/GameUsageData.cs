@@ -254,7 +254,7 @@ public class GameUsageData : MonoBehaviour
 
         // At least one victory means at least one entry in game_complete_times, since both are
         // only added after the 20 second check.
-        float average_game_complete_time = game_complete_sum_time / (float)game_complete_times.Count;
+        float average_game_complete_time = game_complete_sum_time / game_complete_times.Count;
 
         float crystal_captures_sum_time = 0;
 
@@ -265,7 +265,7 @@ public class GameUsageData : MonoBehaviour
 
         // This list can still be empty here, and a float 0/0 gives NaN, which GetFilteredTime puts
         // in the "> 30 min" bucket.
-        float average_crystal_capture_time = crystal_captures_sum_time / (float)crystal_captures_times.Count;
+        float average_crystal_capture_time = crystal_captures_sum_time / crystal_captures_times.Count;
 
         float portal_open_sum_time = 0;
 
@@ -274,7 +274,7 @@ public class GameUsageData : MonoBehaviour
             portal_open_sum_time += portal_open_times[i];
         }
 
-        float average_portal_open_time = portal_open_sum_time / (float)portal_open_times.Count;
+        float average_portal_open_time = portal_open_sum_time / portal_open_times.Count;
 
         // Flurry parameters are flat key/value pairs, so entries must stay in even-length key,
         // value order.

@@ -107,15 +107,15 @@ public class PlayerBlock : MonoBehaviour {
 	}
 
 	private void SetupInterfaceForGameMode() {
-		if ((int)GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.SINGLE_MATCH) {
+		if (GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.SINGLE_MATCH) {
 			singleMatchBadgesContainer.gameObject.SetActive (true);			
 			_matchBadgeUISprites = singleMatchBadgesContainer.GetComponentsInChildren<UI2DSprite> ();
 		}
-		if ((int)GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.THREE_MATCHES) {
+		if (GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.THREE_MATCHES) {
 			threeMatchesBadgesContainer.gameObject.SetActive (true);
 			_matchBadgeUISprites = threeMatchesBadgesContainer.GetComponentsInChildren<UI2DSprite> ();
 		}
-		if ((int)GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.FIVE_MATCHES) {
+		if (GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.FIVE_MATCHES) {
 			fiveMatchesBadgesContainer.gameObject.SetActive (true);
 			_matchBadgeUISprites = fiveMatchesBadgesContainer.GetComponentsInChildren<UI2DSprite> ();
 		}
@@ -266,7 +266,7 @@ public class PlayerBlock : MonoBehaviour {
 
 		// The mode's number of wins ends the game: GAME_MODES 1, 2 and 3 take 1, 3 and 5 wins, e.g.
 		// 3 wins in THREE_MATCHES.
-		bool gameOver = _playerVictories == (int)GlobalGameManager.Instance.GameMode * 2 - 1;
+		bool gameOver = _playerVictories == GlobalGameManager.Instance.GameMode * 2 - 1;
 		float currentTime = Time.realtimeSinceStartup - _startTime;
 
 		if (gameOver) {

@@ -90,15 +90,15 @@ public class WinnerConfirmationState : BaseState {
 	}
 
 	private void SetupInterfaceForGameMode() {
-		if ((int)GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.SINGLE_MATCH) {
+		if (GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.SINGLE_MATCH) {
 			singleMatchBadgesContainer.gameObject.SetActive (true);			
 			_matchBadgeUISprites = singleMatchBadgesContainer.GetComponentsInChildren<UI2DSprite> ();
 		}
-		if ((int)GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.THREE_MATCHES) {
+		if (GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.THREE_MATCHES) {
 			threeMatchesBadgesContainer.gameObject.SetActive (true);
 			_matchBadgeUISprites = threeMatchesBadgesContainer.GetComponentsInChildren<UI2DSprite> ();
 		}
-		if ((int)GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.FIVE_MATCHES) {
+		if (GlobalGameManager.Instance.GameMode == (int)Names.GAME_MODES.FIVE_MATCHES) {
 			fiveMatchesBadgesContainer.gameObject.SetActive (true);
 			_matchBadgeUISprites = fiveMatchesBadgesContainer.GetComponentsInChildren<UI2DSprite> ();
 		}
