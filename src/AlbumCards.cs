@@ -179,7 +179,7 @@ public class AlbumCards : MonoBehaviour
 		{
 			// Card names and texture files are 1-based; cardIndex stays 0-based.
 			string cardName = (_readyCardsAmount+1).ToString();
-			string cardTexturePath = "Textures/" + "Cards/" + "MagiaDosCristais/" +  cardName;
+			string cardTexturePath = StructureNames.TEXTURES_FOLDER + Names.CARDS_TEXTURES_RESOURCES_FOLDER + Names.MAGIA_DOS_CRISTAIS_RESOURCES_FOLDER + cardName;
 			
 			GameObject cardGO = NGUITools.AddChild(albumGrid.gameObject, cardPrefab);
 			albumGrid.repositionNow = true;

@@ -152,7 +152,7 @@ public class AudioManager : MonoBehaviour
                 os.name = "Audio_" + audioName + "_" + _oneShotAudios[audioIndex];
                 // ClearOneShotAudios finds copies by this tag, which must exist in the project's
                 // tag list.
-                os.tag = "CustomOneShotAudio";
+                os.tag = StructureTags.CUSTOM_ONE_SHOT_AUDIO_TAG;
                 os.transform.position = position;
                 os.transform.parent = transform;
                 AudioSource source = os.AddComponent<AudioSource>();
@@ -191,7 +191,7 @@ public class AudioManager : MonoBehaviour
 	public void ClearOneShotAudios(){
 		if(!CheckInitialization()){return;}
 		// Tag lookup is scene-wide, so copies from every manager are removed.
-		GameObject[] oneShotAudios = GameObject.FindGameObjectsWithTag("CustomOneShotAudio");
+		GameObject[] oneShotAudios = GameObject.FindGameObjectsWithTag(StructureTags.CUSTOM_ONE_SHOT_AUDIO_TAG);
 		FTools.DestroyItemsIn(oneShotAudios, false);
 	}
 

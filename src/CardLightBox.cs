@@ -94,7 +94,7 @@ public class CardLightBox : MonoBehaviour
 		// Every value is URL-escaped before it goes into the feed dialog query.
 		Application.OpenURL(
 			"http://www.facebook.com/dialog/feed" +
-			"?app_id=" + "YOUR_FACEBOOK_APP_ID" +
+			"?app_id=" + GlobalGameData.FACEBOOK_APP_ID +
 			"&link=" + WWW.EscapeURL(domainLink) +
 			"&picture=" + WWW.EscapeURL(cardImageLink) +
 			"&name=" + WWW.EscapeURL(appName) +

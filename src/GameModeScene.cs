@@ -24,11 +24,11 @@ public class GameModeScene : MonoBehaviour {
 
 	private void HandleOnEscPressed ()
 	{
-		GlobalGameManager.Instance.sceneManager.LoadScene ("HomeScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene (Names.HOME_SCENE);
 	}
 
 	void OnHomeButtonClick() {
-		GlobalGameManager.Instance.sceneManager.LoadScene ("HomeScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene (Names.HOME_SCENE);
 	}
 
 	void OnSingleMatchButtonClick() {

@@ -55,7 +55,7 @@ public class GlobalGameManager : MonoBehaviour
         if (music != null )
         {
             music.Init();
-            music.PlayAudio("MainTrack", true, GlobalGameData.MUSIC_VOLUME);
+            music.PlayAudio(Names.MAIN_TRACK, true, GlobalGameData.MUSIC_VOLUME);
         }
 
 
@@ -205,7 +205,7 @@ public class GlobalGameManager : MonoBehaviour
     public static void RestartGame(string sceneName)
     {
         _instance.WinnerPlayerIndex = -1;
-        _instance.GameMode = 0;
+        _instance.GameMode = (int)Names.GAME_MODES.NOT_SETTED;
         _instance.gameUsageData.ResetGame();
         _instance.sceneManager.LoadScene(sceneName);
     }

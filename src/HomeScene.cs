@@ -26,17 +26,17 @@ public class HomeScene : MonoBehaviour {
 
 	void OnNewGameButtonClick() {
 		Flurry.LogEvent ("Home_jogar");
-		GlobalGameManager.Instance.sceneManager.LoadScene ("GameModeScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene (Names.GAME_MODE_SCENE);
 	}
 
 	void OnVirtualAlbumButtonClick() {
 		Flurry.LogEvent("Home_album_virtual");
-		GlobalGameManager.Instance.sceneManager.LoadScene ("VirtualAlbumCollectionScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene (Names.VIRTUAL_ALBUM_COLLECTION_SCENE);
 	}
 
 	void OnTutorialButtonClick() {
 		Flurry.LogEvent("Home_tutorial");
-		GlobalGameManager.Instance.sceneManager.LoadScene ("TutorialScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene (Names.TUTORIAL_SCENE);
 	}
 
 	/// <summary>

@@ -69,21 +69,21 @@ public class PortalScene : MonoBehaviour
 	/// </summary>
 	private void OnHomeButtonClick()
 	{
-		if (InterfaceStateMachine.Instance.IsStateActive("InGameTutorialState"))
+		if (InterfaceStateMachine.Instance.IsStateActive(Names.IN_GAME_TUTORIAL_STATE))
 		{
-			InterfaceStateMachine.Instance.CloseState("InGameTutorialState", false);
+			InterfaceStateMachine.Instance.CloseState(Names.IN_GAME_TUTORIAL_STATE, false);
 		}
-		else if (InterfaceStateMachine.Instance.IsStateActive("ConfirmationState"))
+		else if (InterfaceStateMachine.Instance.IsStateActive(StructureNames.CONFIRMATION_STATE))
 		{
-			InterfaceStateMachine.Instance.CloseState("ConfirmationState", false);
+			InterfaceStateMachine.Instance.CloseState(StructureNames.CONFIRMATION_STATE, false);
 		}
-		else if (InterfaceStateMachine.Instance.IsStateActive("WinnerConfirmationState"))
+		else if (InterfaceStateMachine.Instance.IsStateActive(Names.WINNER_CONFIRMATION_STATE))
 		{
-			WinnerConfirmationState winnerConfirmationState = InterfaceStateMachine.Instance.GetState("WinnerConfirmationState") as WinnerConfirmationState;
+			WinnerConfirmationState winnerConfirmationState = InterfaceStateMachine.Instance.GetState(Names.WINNER_CONFIRMATION_STATE) as WinnerConfirmationState;
 			// The winner confirmation runs its cancel action before closing, unlike the other
 			// overlays.
 			winnerConfirmationState.cancelAction();
-			InterfaceStateMachine.Instance.CloseState("WinnerConfirmationState", false);
+			InterfaceStateMachine.Instance.CloseState(Names.WINNER_CONFIRMATION_STATE, false);
 		}
 		else
 		{
@@ -99,7 +99,7 @@ public class PortalScene : MonoBehaviour
 	private void OnTutorialButtonClick()
     {
 		GlobalGameManager.usageData.ReportInGameHelp();
-        InterfaceStateMachine.Instance.AddState("InGameTutorialState");
+        InterfaceStateMachine.Instance.AddState(Names.IN_GAME_TUTORIAL_STATE);
 	}
 
 	/// <summary>

@@ -33,7 +33,7 @@ public class RouletteScene : MonoBehaviour
 
 	private void Back()
 	{
-		GlobalGameManager.Instance.sceneManager.LoadScene("GameModeScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene(Names.GAME_MODE_SCENE);
 	}
 
 	private void OnPlayButtonClick()

@@ -54,7 +54,7 @@ public class ScoreState : BaseState
         // the sprite arrays unset.
         switch (GlobalGameManager.Instance.GameMode)
         {
-            case 1:
+            case (int)Names.GAME_MODES.SINGLE_MATCH:
                 player1SingleMatchBadgesContainer.gameObject.SetActive(true);
                 player2SingleMatchBadgesContainer.gameObject.SetActive(true);
 
@@ -62,7 +62,7 @@ public class ScoreState : BaseState
                 _player2MatchBadgeUISprites = player2SingleMatchBadgesContainer.GetComponentsInChildren<UI2DSprite>();
 
                 break;
-            case 2:
+            case (int)Names.GAME_MODES.THREE_MATCHES:
                 player1ThreeMatchesBadgesContainer.gameObject.SetActive(true);
                 player2ThreeMatchesBadgesContainer.gameObject.SetActive(true);
 
@@ -70,7 +70,7 @@ public class ScoreState : BaseState
                 _player2MatchBadgeUISprites = player2ThreeMatchesBadgesContainer.GetComponentsInChildren<UI2DSprite>();
 
                 break;
-            case 3:
+            case (int)Names.GAME_MODES.FIVE_MATCHES:
                 player1FiveMatchesBadgesContainer.gameObject.SetActive(true);
                 player2FiveMatchesBadgesContainer.gameObject.SetActive(true);
 

@@ -96,7 +96,7 @@ public class TutorialPlayer : MonoBehaviour
         tutorialAudioAndSubtitles.Play(tutorialIndex);
 
         // executa a animacao do tutorial
-        string tutorialFileIndex = "anim" + _tutorialNodes[tutorialIndex].Attributes["fileIndex"].Value;
+        string tutorialFileIndex = Names.TUTORIAL_FILE_NAME + _tutorialNodes[tutorialIndex].Attributes["fileIndex"].Value;
         LoadTutorial(tutorialFileIndex);
 
         // envia os dados de uso para o servidor
@@ -203,7 +203,7 @@ public class TutorialPlayer : MonoBehaviour
         DisposeTutorial();
 
         // carrega o prefab da animacao do tutorial
-        string path = "Prefabs/" + "Tutorials/" + tutorialName;
+        string path = StructureNames.PREFABS_FOLDER + Names.TUTORIAL_PREFABS_RESOURCES_FOLDER + tutorialName;
         _tutorialAnimGameObject = Instantiate(Resources.Load<GameObject>(path)) as GameObject;
 
         // associa a animacao ao transform container

@@ -44,13 +44,13 @@ public class TutorialScene : MonoBehaviour
         }
         else
         {
-            GlobalGameManager.Instance.sceneManager.LoadScene("HomeScene");
+            GlobalGameManager.Instance.sceneManager.LoadScene(Names.HOME_SCENE);
         }
     }
 
     private void LoadTutorialsData()
     {
-        _tutorialsData = Resources.Load<TextAsset>("Texts/" + "tutorials");
+        _tutorialsData = Resources.Load<TextAsset>(StructureNames.TEXTS_FOLDER + Names.TUTORIAL_SUBTITLES_FILE_NAME);
         _tutorialsXml = new XmlDocument();
         _tutorialsXml.LoadXml(_tutorialsData.text);
 
@@ -60,7 +60,7 @@ public class TutorialScene : MonoBehaviour
 
     void OnHomeButtonClick()
     {
-        GlobalGameManager.Instance.sceneManager.LoadScene("HomeScene");
+        GlobalGameManager.Instance.sceneManager.LoadScene(Names.HOME_SCENE);
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ public class TutorialScene : MonoBehaviour
     /// </summary>
     private void OnPlayButtonClick()
     {
-        GlobalGameManager.Instance.sceneManager.LoadScene("GameModeScene");
+        GlobalGameManager.Instance.sceneManager.LoadScene(Names.GAME_MODE_SCENE);
     }
 
     void OnDestroy()

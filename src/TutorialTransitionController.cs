@@ -78,7 +78,7 @@ public class TutorialTransitionController : MonoBehaviour
 		{
 			// If no sprite is assigned, looks one up by tag once and keeps it; an inactive object
 			// cannot be found this way.
-			GameObject transitionGO = GameObject.FindGameObjectWithTag("TransitionSprite");
+			GameObject transitionGO = GameObject.FindGameObjectWithTag(StructureTags.TRANSITION_SPRITE);
 
 			if (transitionGO != null)
 			{

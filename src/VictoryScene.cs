@@ -50,7 +50,7 @@ public class VictoryScene : MonoBehaviour
         // Opens the share dialog in the browser; each value is URL-escaped so spaces and accents
         // stay valid in the query string.
         Application.OpenURL("http://www.facebook.com/dialog/feed" +
-            "?app_id=" + "YOUR_FACEBOOK_APP_ID" +
+            "?app_id=" + GlobalGameData.FACEBOOK_APP_ID +
             "&link=" + WWW.EscapeURL(link) +
             "&picture=" + WWW.EscapeURL(picture) +
             "&name=" + WWW.EscapeURL(name) +
@@ -64,7 +64,7 @@ public class VictoryScene : MonoBehaviour
 
 	void OnNewGameButtonClick()
 	{
-		GlobalGameManager.RestartGame("GameModeScene");
+		GlobalGameManager.RestartGame(Names.GAME_MODE_SCENE);
 	}
 
     private void SetupInterfaceForGameMode()
@@ -73,7 +73,7 @@ public class VictoryScene : MonoBehaviour
 	    // leaves the arrays null, and ShowVictoryForPlayer then throws.
 	    switch (GlobalGameManager.Instance.GameMode)
 	    {
-			case 1: // SINGLE MATCH
+			case (int)Names.GAME_MODES.SINGLE_MATCH:
 
 				player1SingleMatchBadgesContainer.gameObject.SetActive(true);
 				player2SingleMatchBadgesContainer.gameObject.SetActive(true);
@@ -85,7 +85,7 @@ public class VictoryScene : MonoBehaviour
 
 				break;
 
-			case 2: // THREE MATCHES
+			case (int)Names.GAME_MODES.THREE_MATCHES:
 
 				player1ThreeMatchesBadgesContainer.gameObject.SetActive(true);
 				player2ThreeMatchesBadgesContainer.gameObject.SetActive(true);
@@ -95,7 +95,7 @@ public class VictoryScene : MonoBehaviour
 
 				break;
 
-			case 3: // FIVE MATCHES
+			case (int)Names.GAME_MODES.FIVE_MATCHES:
 
 				player1FiveMatchesBadgesContainer.gameObject.SetActive(true);
 				player2FiveMatchesBadgesContainer.gameObject.SetActive(true);
@@ -149,7 +149,7 @@ public class VictoryScene : MonoBehaviour
 
 	private void HandleOnEscPressed()
 	{
-		GlobalGameManager.RestartGame("HomeScene");
+		GlobalGameManager.RestartGame(Names.HOME_SCENE);
 	}
 
     void OnDestroy()

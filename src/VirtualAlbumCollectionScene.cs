@@ -22,12 +22,12 @@ public class VirtualAlbumCollectionScene : MonoBehaviour
 	
 	private void HandleOnEscPressed()
 	{
-		GlobalGameManager.Instance.sceneManager.LoadScene("HomeScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene(Names.HOME_SCENE);
 	}
 	
 	private void OnCollectionButtonClick()
 	{
-		GlobalGameManager.Instance.sceneManager.LoadScene("VirtualAlbumScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene(Names.VIRTUAL_ALBUM_SCENE);
 	}
 	
 	private void OnNewCollectionButtonClick()
@@ -38,7 +38,7 @@ public class VirtualAlbumCollectionScene : MonoBehaviour
 	
 	private void OnHomeButtonClick()
 	{
-		GlobalGameManager.Instance.sceneManager.LoadScene("HomeScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene(Names.HOME_SCENE);
 	}
 	
 	private void OnDestroy()

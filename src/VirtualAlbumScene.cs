@@ -48,7 +48,7 @@ public class VirtualAlbumScene : MonoBehaviour
 	
 	private void LoadTutorialsData()
 	{
-		_albumData = Resources.Load<TextAsset>("Texts/" + "virtualAlbum");
+		_albumData = Resources.Load<TextAsset>(StructureNames.TEXTS_FOLDER + Names.VIRTUAL_ALBUM_FILE_NAME);
 		_albumXml = new XmlDocument();
 		_albumXml.LoadXml(_albumData.text);
 		_albumNodeList = _albumXml.GetElementsByTagName( _albumCardNodeName );
@@ -136,7 +136,7 @@ public class VirtualAlbumScene : MonoBehaviour
 		// While the light box is open, Escape is left to it.
 		if(!cardLightBox.isActiveAndEnabled)
 		{
-			GlobalGameManager.Instance.sceneManager.LoadScene("VirtualAlbumCollectionScene");
+			GlobalGameManager.Instance.sceneManager.LoadScene(Names.VIRTUAL_ALBUM_COLLECTION_SCENE);
 		}
 	}
 
@@ -161,7 +161,7 @@ public class VirtualAlbumScene : MonoBehaviour
 	
 	private void OnBackButtonClick()
 	{
-		GlobalGameManager.Instance.sceneManager.LoadScene("VirtualAlbumCollectionScene");
+		GlobalGameManager.Instance.sceneManager.LoadScene(Names.VIRTUAL_ALBUM_COLLECTION_SCENE);
 	}
 	
 	private void OnDestroy()
