@@ -41,12 +41,12 @@ public class VirtualAlbumScene : MonoBehaviour
 		EventDelegate.Add(searchInputLabel.onChange, HandleOnSearchInputChanged);
 		EventDelegate.Add(searchInputLabel.onSubmit, OnSearchSubmit);
 		FInputManager.OnEscPressed += HandleOnEscPressed;
-		LoadTutorialsData();
-		// Must follow LoadTutorialsData, which fills _albumNodeList.
+		LoadAlbumData();
+		// Must follow LoadAlbumData, which fills _albumNodeList.
 		albumCards.Init( _albumNodeList );
 	}
 	
-	private void LoadTutorialsData()
+	private void LoadAlbumData()
 	{
 		_albumData = Resources.Load<TextAsset>(StructureNames.TEXTS_FOLDER + Names.VIRTUAL_ALBUM_FILE_NAME);
 		_albumXml = new XmlDocument();
