@@ -41,11 +41,11 @@ public class GlobalGameManager : MonoBehaviour
             return;
         }
         _instance = this;
-        List<AudioManager> audi= new List<AudioManager>( this.GetComponents<AudioManager>());
+        List<AudioManager> audioManagers = new List<AudioManager>( this.GetComponents<AudioManager>());
         // Music and sound effects are told apart by the AudioManager type, not by component order;
         // either may be null if it is missing.
-        music = audi.Find(x => x.type == AudioManager.Type.Music);
-        soundFx = audi.Find(x => x.type == AudioManager.Type.SoundFx);
+        music = audioManagers.Find(x => x.type == AudioManager.Type.Music);
+        soundFx = audioManagers.Find(x => x.type == AudioManager.Type.SoundFx);
 
         // Sound init
         if (soundFx != null)
